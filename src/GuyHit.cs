@@ -213,7 +213,7 @@ public class GuyHit : MonoBehaviour
 		GUI.skin = this.skin;
 		GUI.matrix = GarvalixGUI.GetMyResolution();
 		GUI.depth = 20;
-		GUI.BeginGroup(position);
+		GUI.BeginGroup(this.position);
 		GUI.Label(positionImgLife, imageLife);
 		Rect position = positionImgDot;
 		for (int i = 0; i < maxHits; i++)

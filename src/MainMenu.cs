@@ -18,7 +18,7 @@ public class MainMenu : MonoBehaviour
 
 	void Start()
 	{
-		size = JeeGUI.GetMyResolution();
+		size = GarvalixGUI.GetMyResolution();
 	}
 
 	void OnDrawGizmos()
