@@ -20,6 +20,14 @@ public class WaterWave : MonoBehaviour {
 	
 	public Vector2 border = Vector2.zero;
 	
+	public void PauseGame(){
+		this.enabled = false;
+	}
+	
+	public void UnPauseGame(){
+		this.enabled = true;
+	}
+	
 	void Start () {
 		mMeshFilter = GetComponent<MeshFilter>();
 		mMesh = mMeshFilter.mesh;
