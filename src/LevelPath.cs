@@ -55,7 +55,7 @@ public class LevelPath : MonoBehaviour
             if (targetLocker.IsConnected)
             {
                 // An already linked segment is reused instead of a new one.
-                currentLocker = targetLocker.LocerConnect;
+                currentLocker = targetLocker.LocerConnect.bungle.LockerUp;
             }
             else
             {
