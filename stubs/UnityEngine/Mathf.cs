@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)System.Math.Cos(f); }
 		public static float Tan(float f) { return (float)System.Math.Tan(f); }
 		public static float Acos(float f) { return (float)System.Math.Acos(f); }
+		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
