@@ -18,10 +18,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -124,11 +120,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			Require(methodName, Send(methodName, null, false), options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Require(methodName, Send(methodName, value, true), options);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		public const float fixedStep = 0.02f;
+		const float fixedStep = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static bool building;

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 1f / Deg2Rad;
 
 		public static float Abs(float f) { return System.Math.Abs(f); }
-		public static int Abs(int value) { return System.Math.Abs(value); }
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
 		public static float Cos(float f) { return (float)System.Math.Cos(f); }
 		public static float Tan(float f) { return (float)System.Math.Tan(f); }

@@ -21,20 +21,13 @@ namespace UnityEngine
 		public float width { get { return m_Width; } set { m_Width = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 
-		public float xMin { get { return m_X; } }
-		public float yMin { get { return m_Y; } }
 		public float xMax { get { return m_X + m_Width; } }
 		public float yMax { get { return m_Y + m_Height; } }
 		public Vector2 center { get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); } }
 
 		public bool Contains(Vector2 point)
 		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_Width, m_Height);
+			return point.x >= m_X && point.x < xMax && point.y >= m_Y && point.y < yMax;
 		}
 	}
 }
