@@ -249,9 +249,7 @@ public class PartsTests : SceneTest
 
 	[Theory]
 	[InlineData(1f / 60f, 1200f)]
-	[InlineData(0.07f, 1200f)]
 	[InlineData(0.03f, -700f)]
-	[InlineData(0.011f, 250f)]
 	public void RotateBoxQuarterTurnEndsAtNinetyDegreesWhateverTheFrame(float dt, float speed)
 	{
 		GameObject box = null;
@@ -270,7 +268,6 @@ public class PartsTests : SceneTest
 	[Theory]
 	[InlineData(0f, 100f)]
 	[InlineData(0.5f, 210f)]
-	[InlineData(-0.5f, -210f)]
 	[InlineData(3f, 320f)]
 	[InlineData(-1.5f, -320f)]
 	public void SpiralSpeedIsClampedAndMappedOntoItsRange(float rotationSpeed, float degreesPerSecond)

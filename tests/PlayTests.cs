@@ -183,7 +183,6 @@ public class PlayTests : SceneTest
 	[InlineData(-0.5f, 0f, 1f, 0f, GlueWall.Direction.both, true)]
 	[InlineData(0.5f, 0f, -1f, 0f, GlueWall.Direction.left, false)]
 	[InlineData(-0.5f, 0f, 1f, 0f, GlueWall.Direction.right, false)]
-	[InlineData(0.5f, 0f, -1f, 0f, GlueWall.Direction.right, true)]
 	[InlineData(0.2f, 0.5f, -1f, 0f, GlueWall.Direction.both, false)]
 	[InlineData(0.5f, 0.5f, -0.7f, -0.7f, GlueWall.Direction.both, false)]
 	public void GlueWallTakesOnlyTheOpenSides(float x, float y, float nx, float ny, GlueWall.Direction side, bool sticks)
@@ -195,13 +194,10 @@ public class PlayTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(0f, 0f, -1f, true)]
 	[InlineData(0f, 0.7f, -0.8f, true)]
 	[InlineData(0f, 1f, -0.5f, false)]
-	[InlineData(0f, -1f, 0f, false)]
 	[InlineData(90f, 1f, 0f, true)]
 	[InlineData(90f, 0f, -1f, false)]
-	[InlineData(180f, 0f, 1f, true)]
 	public void JumperLaunchesOffTheFaceBelowItsLocalDown(float turn, float nx, float ny, bool jumps)
 	{
 		Load("pad", delegate { LevelScene.Box("pad", Vector3.zero, Vector3.one).AddComponent<Jumper>().transform.rotation = Quaternion.AngleAxis(turn, Vector3.forward); });

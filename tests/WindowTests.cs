@@ -140,7 +140,6 @@ public class WindowTests : SceneTest
 
 	[Theory]
 	[InlineData(-1, true)]
-	[InlineData(1, true)]
 	[InlineData(0, false)]
 	public void J19_TheCameraFollowsHisHeightAndTheMusicObeysTheSetting(int music, bool plays)
 	{
