@@ -22,6 +22,26 @@ public class Button : MonoBehaviour
 		ButtonSound.CheckAudio(gameObject);
 	}
 
+	/// <summary>
+	/// Turns the object's AudioSource on or off by a saved setting, on when unset.
+	/// </summary>
+	protected static void CheckAudio(GameObject go, string key)
+	{
+		if (go.audio != null) {
+			go.audio.enabled = PlayerPrefs.GetInt(key, 1) == 1;
+		}
+	}
+
+	/// <summary>
+	/// Flips a saved setting and returns its new state.
+	/// </summary>
+	protected static bool FlipSetting(string key)
+	{
+		bool on = PlayerPrefs.GetInt(key, 1) != 1;
+		PlayerPrefs.SetInt(key, on ? 1 : 0);
+		return on;
+	}
+
 	void OnMouseDown()
 	{
 		if (lockAllButtons || lockButton || mLocked) {

@@ -10,9 +10,7 @@ public class ButtonMusic : Button
 
 	public static void CheckAudio(GameObject go)
 	{
-		if (go.audio != null) {
-			go.audio.enabled = PlayerPrefs.GetInt(PREF_MUSIC, 1) == 1;
-		}
+		CheckAudio(go, PREF_MUSIC);
 	}
 
 	void Start()
@@ -23,9 +21,7 @@ public class ButtonMusic : Button
 
 	private void ClickEvent()
 	{
-		bool music = PlayerPrefs.GetInt(PREF_MUSIC, 1) != 1;
-		PlayerPrefs.SetInt(PREF_MUSIC, music ? 1 : 0);
 		// Camerra.MusicCheck plays or stops the music.
-		GameObject.FindWithTag("MainCamera").SendMessage("MusicCheck", music);
+		GameObject.FindWithTag("MainCamera").SendMessage("MusicCheck", FlipSetting(PREF_MUSIC));
 	}
 }

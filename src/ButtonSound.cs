@@ -10,9 +10,7 @@ public class ButtonSound : Button
 
 	public static void CheckAudio(GameObject go)
 	{
-		if (go.audio != null) {
-			go.audio.enabled = PlayerPrefs.GetInt(PREF_SOUND, 1) == 1;
-		}
+		CheckAudio(go, PREF_SOUND);
 	}
 
 	void Start()
@@ -23,6 +21,6 @@ public class ButtonSound : Button
 
 	private void ClickEvent()
 	{
-		PlayerPrefs.SetInt(PREF_SOUND, (PlayerPrefs.GetInt(PREF_SOUND, 1) == 1) ? 0 : 1);
+		FlipSetting(PREF_SOUND);
 	}
 }
