@@ -156,10 +156,9 @@ namespace UnityEngine
 		/// <summary>The asset at Assets/Resources/path.*, or null.</summary>
 		public static Object Load(string path)
 		{
-			string dir = Path.GetDirectoryName(Path.Combine("Assets", "Resources", path));
 			foreach (string ext in new string[] { ".wav", ".png", ".psd", ".guiskin" })
 			{
-				Object asset = Asset(Path.Combine(dir, Path.GetFileName(path) + ext));
+				Object asset = Asset("Assets/Resources/" + path + ext);
 				if (asset != null)
 					return asset;
 			}
