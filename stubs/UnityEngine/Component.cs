@@ -209,17 +209,5 @@ namespace UnityEngine
 			b.enabled = enabled;
 			return b;
 		}
-
-		/// <summary>A field pointing into the copied hierarchy points at the copy, as Unity's Instantiate does.</summary>
-		internal void Remap(Dictionary<Object, Object> copies)
-		{
-			foreach (FieldInfo f in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			{
-				Object o = f.GetValue(this) as Object;
-				Object copy;
-				if (!ReferenceEquals(o, null) && copies.TryGetValue(o, out copy))
-					f.SetValue(this, copy);
-			}
-		}
 	}
 }

@@ -75,9 +75,6 @@ namespace UnityEngine
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			foreach (Object o in copies.Values)
-				if (o is MonoBehaviour)
-					((MonoBehaviour)o).Remap(copies);
 			Host.Awaken(copy.SelfAndDescendants());
 			return copies[original];
 		}
