@@ -70,7 +70,7 @@ namespace UnityEngine
 			c.gameObject = this;
 			components.Add(c);
 			if (!Host.building && active)
-				Host.Awaken(new GameObject[] { this });
+				Host.Awaken(new List<GameObject> { this });
 			return c;
 		}
 

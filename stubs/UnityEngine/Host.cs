@@ -169,11 +169,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Awaken(GameObject[] list)
-		{
-			Awaken(new List<GameObject>(list));
-		}
-
 		/// <summary>Applies an activation change, then wakes or enables what came on and disables what went off.</summary>
 		internal static void ChangeActivity(GameObject root, Action change)
 		{
