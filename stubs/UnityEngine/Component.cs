@@ -8,68 +8,63 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject mGameObject;
 		internal bool awoken;
 
-		public GameObject gameObject
-		{
-			get { return mGameObject; }
-			internal set { mGameObject = value; }
-		}
+		public GameObject gameObject { get; internal set; }
 
-		public Transform transform { get { return mGameObject.transform; } }
+		public Transform transform { get { return gameObject.transform; } }
 
 		public override string name
 		{
-			get { return mGameObject.name; }
-			set { mGameObject.name = value; }
+			get { return gameObject.name; }
+			set { gameObject.name = value; }
 		}
 
 		public string tag
 		{
-			get { return mGameObject.tag; }
-			set { mGameObject.tag = value; }
+			get { return gameObject.tag; }
+			set { gameObject.tag = value; }
 		}
 
-		public Rigidbody rigidbody { get { return mGameObject.rigidbody; } }
-		public Collider collider { get { return mGameObject.collider; } }
-		public Renderer renderer { get { return mGameObject.renderer; } }
-		public AudioSource audio { get { return mGameObject.audio; } }
-		public Animation animation { get { return mGameObject.animation; } }
+		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
+		public Collider collider { get { return gameObject.collider; } }
+		public Renderer renderer { get { return gameObject.renderer; } }
+		public AudioSource audio { get { return gameObject.audio; } }
+		public Animation animation { get { return gameObject.animation; } }
 
 		public T GetComponent<T>() where T : Component
 		{
-			return mGameObject.GetComponent<T>();
+			return gameObject.GetComponent<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
-			return mGameObject.GetComponentsInChildren<T>();
+			return gameObject.GetComponentsInChildren<T>();
 		}
 
 		public void SendMessage(string methodName)
 		{
-			mGameObject.SendMessage(methodName);
+			gameObject.SendMessage(methodName);
 		}
 
 		public void SendMessage(string methodName, object value)
 		{
-			mGameObject.SendMessage(methodName, value);
+			gameObject.SendMessage(methodName, value);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
-			mGameObject.SendMessage(methodName, options);
+			gameObject.SendMessage(methodName, options);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
-			mGameObject.BroadcastMessage(methodName, options);
+			gameObject.BroadcastMessage(methodName, options);
 		}
 
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
 		{
-			mGameObject.SendMessageUpwards(methodName, options);
+			gameObject.SendMessageUpwards(methodName, options);
 		}
 
 		/// <summary>A field-for-field copy for Instantiate, not yet awoken.</summary>

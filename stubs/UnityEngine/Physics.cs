@@ -51,11 +51,10 @@ namespace UnityEngine
 		public bool isTrigger;
 		public bool enabled = true;
 
-		internal virtual bool Closest(Vector3 point, out Vector3 surface, out Vector3 normal, out bool inside)
+		internal virtual void Closest(Vector3 point, out Vector3 surface, out Vector3 normal, out bool inside)
 		{
 			surface = normal = Vector3.zero;
 			inside = false;
-			return false;
 		}
 
 		internal virtual bool Cast(Ray ray, out float distance)
@@ -83,7 +82,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The point of the surface nearest to a point, and the normal there pointing out toward it.</summary>
-		internal override bool Closest(Vector3 point, out Vector3 surface, out Vector3 normal, out bool inside)
+		internal override void Closest(Vector3 point, out Vector3 surface, out Vector3 normal, out bool inside)
 		{
 			Quaternion rot = transform.rotation;
 			Vector3 h = Half();
@@ -117,7 +116,6 @@ namespace UnityEngine
 			}
 			surface = c + rot * q;
 			normal = rot * n;
-			return true;
 		}
 
 		internal override bool Cast(Ray ray, out float distance)
@@ -165,14 +163,13 @@ namespace UnityEngine
 			return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 		}
 
-		internal override bool Closest(Vector3 point, out Vector3 surface, out Vector3 normal, out bool inside)
+		internal override void Closest(Vector3 point, out Vector3 surface, out Vector3 normal, out bool inside)
 		{
 			Vector3 c = WorldCenter();
 			Vector3 d = point - c;
 			inside = d.magnitude < WorldRadius();
 			normal = d.magnitude > 1e-6f ? d.normalized : Vector3.up;
 			surface = c + normal * WorldRadius();
-			return true;
 		}
 
 		internal override bool Cast(Ray ray, out float distance)
