@@ -82,8 +82,9 @@ public class BestTimeAtackScore : MonoBehaviour
 				}
 				else {
 					gameObject.active = true;
-					// Minutes and seconds; for example 125.7 seconds shows as "02:06", since the
-					// seconds part is rounded.
+					// Minutes and seconds of the time rounded to whole seconds; for example 125.7
+					// seconds shows as "02:06" and 179.6 as "03:00".
+					bestTime = Mathf.Round(bestTime);
 					transform.GetComponent<TextMesh>().text = string.Format("{0:00}:{1:00}", Mathf.Floor(bestTime/60), (bestTime%60));
 				}
 		}

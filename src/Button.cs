@@ -44,7 +44,7 @@ public class Button : MonoBehaviour
 
 	void OnMouseDown()
 	{
-		if (lockAllButtons || lockButton || mLocked) {
+		if (lockAllButtons || lockButton || mLocked || !enabled) {
 			return;
 		}
 		if (animation != null) {

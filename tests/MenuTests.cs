@@ -193,6 +193,7 @@ public class MenuTests : SceneTest
 	[InlineData(23, 125.7f, null)]
 	[InlineData(24, 0f, "-- --")]
 	[InlineData(24, 125.7f, "02:06")]
+	[InlineData(24, 179.6f, "03:00")]
 	public void J29_TheBestTimeShowsOnlyOnceAll24LevelsArePerfect(int perfect, float best, string text)
 	{
 		for (int i = 0; i < 24; i++)
@@ -202,9 +203,13 @@ public class MenuTests : SceneTest
 		ButtonPlay play = null;
 		GameObject cover = null;
 		TextMesh score = null;
+		Fade fade = null;
 		Load("menu", delegate
 		{
-			play = new GameObject("Time attack").AddComponent<ButtonPlay>();
+			Cam();
+			fade = FadeOut();
+			play = Btn<ButtonPlay>(0f, 0f);
+			play.levelName = "time_attack";
 			play.gameObject.AddComponent<Animation>();
 			play.gameObject.AddComponent<AudioSource>();
 			cover = new GameObject("Cover");
@@ -217,6 +222,10 @@ public class MenuTests : SceneTest
 		Assert.Equal(text != null, score.gameObject.active);
 		if (text != null)
 			Assert.Equal(text, score.text);
+		// a click on the play button loads only while it is enabled
+		Click(0f, 0f);
+		Play(1f);
+		Assert.Equal(text != null, Application.loadedLevelName == "time_attack");
 	}
 
 	[Fact]

@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Floor(float f) { return (float)System.Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
+		public static float Round(float f) { return (float)System.Math.Round(f); }
 
 		public static float Clamp(float value, float min, float max)
 		{
