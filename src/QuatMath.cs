@@ -6,12 +6,14 @@ using UnityEngine;
 public class QuatMath
 {
 	/// <summary>
-	/// Maps t in [0, 1] onto [0, 1]: speeds up over the share k1 of the time, slows down over the
-	/// share k2, and keeps a constant speed in between.
+	/// Maps t in [0, 1] onto [0, 1]: speeds up until the time k1, keeps a constant speed until the
+	/// time k2, then slows down; (0, 1) is no easing.
 	/// </summary>
 	public static float Ease(float t, float k1, float k2)
 	{
 		t = Mathf.Clamp(t, 0f, 1f);
+		// from here on k2 is the share of the time spent slowing down
+		k2 = 1f - k2;
 		float s = k1 + k2;
 		if (s == 0f) {
 			return t;

@@ -14,11 +14,17 @@ public class MotionTests : SceneTest
 			loop = Spline(true, Vector3.zero, V(4, 0), V(4, 4), V(0, 4));
 			once = Spline(false, V(10, 0), V(10, 4), V(14, 4));
 		});
-		Play(1f);
+		Play(1f - frame);
+		Vector3 before = once.position;
+		Play(frame);
 		Near(V(4, 0), loop.position);
 		Near(V(10, 4), once.position);
 		Assert.True(Same(Quaternion.Euler(0f, 0f, 90f), loop.rotation));
-		Play(2f);
+		// it passes the node at an even pace
+		Vector3 at = once.position;
+		Play(frame);
+		Assert.InRange(Vector3.Distance(at, once.position) / Vector3.Distance(before, at), 0.5f, 2f);
+		Play(2f - frame);
 		Near(V(0, 4), loop.position);
 		Near(V(14, 4), once.position);
 		Play(2f);
@@ -132,7 +138,8 @@ public class MotionTests : SceneTest
 	[Fact]
 	public void J31_EaseKeepsItsEndsAndRisesAndSquadRunsFromQ1ToQ2()
 	{
-		foreach (Vector2 k in new Vector2[] { new Vector2(0f, 1f), new Vector2(0.3f, 0.2f), Vector2.zero, new Vector2(0.9f, 0.6f) })
+		Assert.Equal(0.3f, QuatMath.Ease(0.3f, 0f, 1f), 4);
+		foreach (Vector2 k in new Vector2[] { new Vector2(0f, 1f), new Vector2(0.3f, 0.8f), Vector2.zero, new Vector2(0.9f, 0.4f) })
 		{
 			Assert.Equal(0f, QuatMath.Ease(0f, k.x, k.y), 4);
 			Assert.Equal(1f, QuatMath.Ease(1f, k.x, k.y), 4);
