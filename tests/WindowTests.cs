@@ -85,6 +85,28 @@ public class WindowTests : SceneTest
 	}
 
 	[Fact]
+	public void J16_PausedOnASlideWallHeStaysOnIt()
+	{
+		GameObject wall = null;
+		Load(LevelScene.levelName, delegate
+		{
+			LevelScene.Build();
+			wall = LevelScene.Box("Slide", new Vector3(2.4f, 5f, 0f), new Vector3(0.5f, 7f, 2f));
+			wall.AddComponent<SlideWall>();
+		});
+		GameObject guy = GameObject.FindWithTag(Tags.guy);
+		PlayToStart(guy);
+		Tap();
+		PlayUntil(() => guy.transform.parent == wall.transform && Time.time > 4.25f, 2f);
+		Host.Key(KeyCode.P);
+		Play(frame);
+		Vector3 at = guy.transform.position;
+		Play(1f);
+		Assert.Equal(at, guy.transform.position);
+		Assert.Equal(wall.transform, guy.transform.parent);
+	}
+
+	[Fact]
 	public void J16_NoPauseBefore4_2Seconds()
 	{
 		LoadLevel();

@@ -281,9 +281,15 @@ namespace UnityEngine
 			sContacts = now;
 			foreach (KeyValuePair<string, Contact> p in now)
 				Dispatch(p.Value, before.ContainsKey(p.Key) ? "Stay" : "Enter");
+			// A sleeping body keeps its contacts, with no Stay or Exit, until it is awake again.
 			foreach (KeyValuePair<string, Contact> p in before)
 				if (!now.ContainsKey(p.Key) && Alive(p.Value.body) && Alive(p.Value.other))
-					Dispatch(p.Value, "Exit");
+				{
+					if (p.Value.body.rigidbody.sleeping)
+						now[p.Key] = p.Value;
+					else
+						Dispatch(p.Value, "Exit");
+				}
 		}
 
 		static bool Alive(Collider c)
