@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the menu buttons: a mouse press plays the button's animation and sound, then calls
-/// mClick, which each button sets in its Start.
+/// mClick, which each button sets in its Start. A disabled or locked button takes no press.
 /// </summary>
 public class Button : MonoBehaviour
 {
