@@ -459,8 +459,8 @@ public class GuyHit : MonoBehaviour
 		Fade fade = (Fade)gameObject.AddComponent(typeof(Fade));
 		fade.fadeDirection = Fade.FadeDirection.fadeOut;
 		fade.transform.position = Vector3.left * 20f;
-		fade.color = Resources.LoadAssetAtPath(InfoWindow.resourceTextureColor, typeof(Texture2D)) as Texture2D;
-		fade.skin = Resources.LoadAssetAtPath(InfoWindow.resourceGuiSkin, typeof(GUISkin)) as GUISkin;
+		fade.color = Resources.Load(InfoWindow.resourceTextureColor) as Texture2D;
+		fade.skin = this.skin;
 		fade.offsetStartTime = 0.2f;
 		fade.time = 0.4f;
 		return fade;

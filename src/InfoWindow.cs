@@ -9,7 +9,7 @@ public class InfoWindow : MonoBehaviour
 {
 	public delegate void Callback(InfoWindow w);
 
-	public static readonly string resourceTextureColor = "Assets/GUI/fade_color.png";
+	public static readonly string resourceTextureColor = "fade_color";
 	public static readonly string resourceGuiSkin = "Assets/GUI/JeeSkin.guiskin";
 
 	public GUISkin skin;

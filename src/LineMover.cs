@@ -109,11 +109,11 @@ public class LineMover : MonoBehaviour
 
         if(lineMove)
         {
+            float lastDist = (tForm.position - lineStartPos).magnitude;
             tForm.Translate(lineMoveSpeed * Time.deltaTime);
             float dist = (tForm.position - lineStartPos).magnitude;
-            // Reversing in place can fire again in the next frames until the object is back inside
-            // the distance.
-            if( dist >= lineDystans)
+            // Reverses only while moving away, so an object still outside after the turn goes on back.
+            if( dist >= lineDystans && dist > lastDist)
             {
                 lineMoveSpeed = lineMoveSpeed * -1f;
             }

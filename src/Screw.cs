@@ -24,6 +24,8 @@ public class Screw : MonoBehaviour
 	private static int mBuffScrewCount = 0;
 	public static int buffScrewCount{get{return mBuffScrewCount;}}
 
+	private static bool mLevelCleared = false;
+
 	private GameObject guy;
 	private Transform guyTransform;
 	private bool goGuy;
@@ -61,14 +63,21 @@ public class Screw : MonoBehaviour
 		gameObject.tag = Tags.screw;
 		// Each pickup counts itself on Awake, so the scene total is known before any is collected.
 		mScrewAllScene++;
+		mLevelCleared = false;
 	}
 
 	public void OnLevelWasLoaded(int level)
 	{
 		// Application.loadedLevel is the level just loaded, so this condition always holds.
-		if(level == Application.loadedLevel)
+		// Every pickup gets this after all of the scene's have counted themselves in Awake: the
+		// first one clears the last level's counts, once, and keeps this scene's total.
+		if(level == Application.loadedLevel && !mLevelCleared)
 		{
+			int sceneCount = FindObjectsOfType(typeof(Screw)).Length;
+			mScrewAllScene -= sceneCount;
 			Clear();
+			mScrewAllScene = sceneCount;
+			mLevelCleared = true;
 		}
 	}
 

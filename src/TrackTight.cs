@@ -34,7 +34,7 @@ public class TrackTight : MonoBehaviour {
 		float tDisM = (mFromPosition - (mToPosition + Vector3.left * ray)).magnitude;
 		float tDisP = (mFromPosition - (mToPosition + Vector3.right * ray)).magnitude;
 		
-		if(t >= tDisM && t <= tDisP){
+		if(t >= mToPosition.x - ray && t <= mToPosition.x + ray){
 			FreeGuy();
 			return;
 		}

@@ -6,7 +6,7 @@
 using UnityEngine;
 
 [AddComponentMenu("Scripts/Wawe/Wave Water")]
-[RequireComponent (typeof (Plane))]
+[RequireComponent (typeof (MeshFilter))]
 public class WaterWave : MonoBehaviour {
 	
 	Vector3[] mBaseVercs;

@@ -11,7 +11,7 @@ public class WindowScew : MonoBehaviour
 
 	void Start()
 	{
-		// Counted here: after Application.LoadLevel, Screw.Clear has reset Screw.screwAllScene.
+		// The pickups in the scene at its start.
 		mScrewAll = GameObject.FindGameObjectsWithTag(Tags.screw).Length;
 	}
 

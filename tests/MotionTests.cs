@@ -62,6 +62,8 @@ public class MotionTests : SceneTest
 			for (int i = 0; i < 12; i++)
 				v[i] = new Vector3(i % 4, 0f, i / 4);
 			mesh.vertices = v;
+			// one with no mesh filter of its own: RequireComponent gives it one
+			Part<WaterWave>(30);
 		});
 		// as the level path does with a new segment: its scripts on, then Init
 		line.enabled = true;
@@ -86,6 +88,12 @@ public class MotionTests : SceneTest
 		Play(0.5f);
 		Assert.True(l == line.transform.position && b == bob.position && a == arm.position && r == rot.transform.rotation);
 		Assert.Equal(now[5].y, mesh.vertices[5].y);
+		// a long frame carries the line past its end; it turns back once, though the next frames are shorter
+		line.UnPauseGame();
+		Host.Frame(1.5f);
+		Host.Frame(0.1f);
+		Host.Frame(0.1f);
+		Near(l + V(-3.9f, 0), line.transform.position, 0.05f);
 	}
 
 	[Fact]
@@ -104,14 +112,14 @@ public class MotionTests : SceneTest
 			Part<BungleKiller>(40);
 			Part<ClimbTop>(50);
 			GameObject c = Part<ControlerPac>(60).gameObject;
-			c.AddComponent<BoxCollider>().size = V(2, 1);
+			c.GetComponent<BoxCollider>().size = V(2, 1);
 			c.transform.localScale = new Vector3(2f, 2f, 1f);
 			GameObject p = Part<LevelPath>(70).gameObject;
 			Obj("Border", V(70, 3), p);
 			Obj("BorderDown", V(70, -3), p);
 			Part<Locker>(80);
 			Part<MainMenu>(90);
-			Part<TrackDirection>(100).gameObject.AddComponent<BoxCollider>();
+			Part<TrackDirection>(100);
 			ZoneMover z = Part<ZoneMover>(120);
 			z.zones = new ZoneGroup[] { Part<ZoneGroup>(110) };
 			z.buttons = new ButtonZone[] { z.gameObject.AddComponent<ButtonZone>() };

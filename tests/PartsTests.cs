@@ -185,6 +185,24 @@ public class PartsTests : SceneTest
 	}
 
 	[Fact]
+	public void J9_TrackTightLeavesAGuyWhoJoinsWithinRayOfTheLine()
+	{
+		GameObject track = null;
+		GameObject guy = Level(delegate
+		{
+			track = LevelScene.Box("Track", new Vector3(3.5f, -0.5f, 0f), new Vector3(0.4f, 1f, 2f));
+			Zone(track, 0.4f);
+			track.AddComponent<TrackTight>();
+			track.AddComponent<Track>();
+		});
+		PlayToStart(guy);
+		PlayUntil(delegate { return guy.transform.parent == track.transform; }, 2f);
+		float x = guy.transform.position.x;
+		Play(1f);
+		Assert.Equal(x, guy.transform.position.x, 0.01f);
+	}
+
+	[Fact]
 	public void J14_TheJellyRisesAfterItsDelaySlowsHimAndKillsHim()
 	{
 		GameObject jelly = null, screw = null;

@@ -280,5 +280,7 @@ public class WindowTests : SceneTest
 		Assert.Equal(new string[] { "3", "2" }, WindowScew.GetScrewStatusAll("3_level"));
 		Assert.Equal(2, WindowScew.GetScrewStatus("3_level"));
 		Assert.Equal(0, WindowScew.GetScrewStatus("other"));
+		// the scene's total, and the last run's counts kept by the load
+		Assert.Equal(new int[] { 3, 3, 2 }, new int[] { Screw.screwAllScene, Screw.buffScrewAll, Screw.buffScrewCount });
 	}
 }

@@ -15,7 +15,7 @@ public static class LevelScene
 		Fade fade = new GameObject("Fade").AddComponent<Fade>();
 		fade.tag = Tags.fade;
 		fade.fadeDirection = Fade.FadeDirection.fadeIn;
-		fade.color = Asset<Texture2D>(InfoWindow.resourceTextureColor);
+		fade.color = Resources.Load(InfoWindow.resourceTextureColor) as Texture2D;
 		fade.skin = skin;
 		fade.offsetStartTime = 0.2f;
 		fade.time = 0.5f;

@@ -197,12 +197,16 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
+		internal readonly Type[] types;
+
 		public RequireComponent(Type type)
 		{
+			types = new Type[] { type };
 		}
 
 		public RequireComponent(Type type, Type type2)
 		{
+			types = new Type[] { type, type2 };
 		}
 	}
 }

@@ -64,8 +64,13 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		/// <summary>Adds first what the type's RequireComponent attributes name and the object lacks.</summary>
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type t in required.types)
+					if (!components.Exists(delegate(Component c) { return !c.destroyed && t.IsInstanceOfType(c); }))
+						AddComponent(t);
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);

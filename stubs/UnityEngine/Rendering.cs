@@ -84,12 +84,14 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh;
-	}
+		Mesh mMesh;
 
-	/// <summary>WaterWave requires one; nothing here uses it.</summary>
-	public struct Plane
-	{
+		/// <summary>A new empty mesh when none is assigned.</summary>
+		public Mesh mesh
+		{
+			get { return mMesh ?? (mMesh = new Mesh()); }
+			set { mMesh = value; }
+		}
 	}
 
 	public class AudioSource : Behaviour
