@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 [AddComponentMenu("Scripts/Guy/Guy Hit")]
@@ -112,7 +111,7 @@ public class GuyHit : MonoBehaviour
 		if (mBlinkTime <= 0f)
 		{
 			// The hit direction is +1 unless the body is moving left; standing still counts as +1.
-			mHitDirection = ((!(base.rigidbody.velocity.x < 0f)) ? 1 : (-1));
+			mHitDirection = (rigidbody.velocity.x < 0f) ? -1 : 1;
 			// The check uses the value before the decrement. With maxHits = 3, the first two hits
 			// leave 2 and 1 and the third hit dies. maxHits also sets how many life dots OnGUI
 			// draws.
@@ -132,17 +131,17 @@ public class GuyHit : MonoBehaviour
 			}
 			if (mDoingHit == null)
 			{
-				GameObject gameObject = GameObject.FindWithTag("ParticleGuyHit");
-				if (gameObject != null)
+				GameObject particleGuyHit = GameObject.FindWithTag("ParticleGuyHit");
+				if (particleGuyHit != null)
 				{
-					mDoingHit = gameObject.GetComponent<ParticleSystem>();
+					mDoingHit = particleGuyHit.GetComponent<ParticleSystem>();
 				}
 			}
 			// A fresh copy is spawned for each hit and destroyed after 2 s, so the tagged scene
 			// particle system acts only as a template.
-			ParticleSystem particleSystem = (ParticleSystem)UnityEngine.Object.Instantiate(mDoingHit, base.transform.position, Quaternion.identity);
-			particleSystem.Play();
-			UnityEngine.Object.Destroy(particleSystem.gameObject, 2f);
+			ParticleSystem hitParticle = (ParticleSystem)Instantiate(mDoingHit, transform.position, Quaternion.identity);
+			hitParticle.Play();
+			Destroy(hitParticle.gameObject, 2f);
 		}
 	}
 
@@ -208,20 +207,20 @@ public class GuyHit : MonoBehaviour
 		}
 		// The caller's skin and matrix are stored here and restored at the end, so other OnGUI
 		// code is not drawn with this scaling.
-		GUISkin skin = GUI.skin;
-		Matrix4x4 matrix = GUI.matrix;
-		GUI.skin = this.skin;
+		GUISkin oldSkin = GUI.skin;
+		Matrix4x4 oldMatrix = GUI.matrix;
+		GUI.skin = skin;
 		GUI.matrix = GarvalixGUI.GetMyResolution();
 		GUI.depth = 20;
-		GUI.BeginGroup(this.position);
+		GUI.BeginGroup(position);
 		GUI.Label(positionImgLife, imageLife);
-		Rect position = positionImgDot;
+		Rect dotPosition = positionImgDot;
 		for (int i = 0; i < maxHits; i++)
 		{
-			GUI.Label(position, imageDot);
+			GUI.Label(dotPosition, imageDot);
 			// The dots are laid side by side. With a width of 27, three dots start at x 20, 47 and
 			// 74 inside the group.
-			position.x += position.width;
+			dotPosition.x += dotPosition.width;
 		}
 		GUI.EndGroup();
 		if (showScrewCount)
@@ -237,8 +236,8 @@ public class GuyHit : MonoBehaviour
 		{
 			PauseSelect();
 		}
-		GUI.skin = skin;
-		GUI.matrix = matrix;
+		GUI.skin = oldSkin;
+		GUI.matrix = oldMatrix;
 	}
 
 	public void Awake()
@@ -249,7 +248,7 @@ public class GuyHit : MonoBehaviour
 
 	public void Start()
 	{
-		mBody = base.rigidbody;
+		mBody = rigidbody;
 	}
 
 	public void Update()
@@ -268,10 +267,9 @@ public class GuyHit : MonoBehaviour
 		}
 		if (mGuyMove != null && mGuyJumper != null && (mGuyJumper.enabled || (!mGuyJumper.enabled && !mGuyMove.enabled)))
 		{
-			Vector3 velocity = mBody.velocity;
 			// A guy parented to a moving platform can have zero velocity while still travelling,
 			// so only an unparented guy counts as stuck.
-			if (velocity == Vector3.zero && base.transform.parent == null)
+			if (mBody.velocity == Vector3.zero && transform.parent == null)
 			{
 				mStopTime += Time.deltaTime;
 				// After 0.2 s without motion the jump is ended and the guy is put back on a floor.
@@ -325,8 +323,8 @@ public class GuyHit : MonoBehaviour
 		}
 		// The stored value acts as a one-time flag. Any nonzero value stops the mission call from
 		// firing again once the guy is above y = 85.
-		int @int = PlayerPrefs.GetInt("GiftizDone");
-		if (@int == 0 && base.transform.position.y >= 85f)
+		int giftizDone = PlayerPrefs.GetInt("GiftizDone");
+		if (giftizDone == 0 && transform.position.y >= 85f)
 		{
 			PlayerPrefs.SetInt("GiftizDone", 12);
 			GiftizBinding.missionComplete();
@@ -355,15 +353,15 @@ public class GuyHit : MonoBehaviour
 				UnPauseGameObjects();
 			}, delegate
 			{
-				Fade guy2 = GetFadeComponent();
-				guy2.eventStop += delegate
+				Fade fade = GetFadeComponent();
+				fade.eventStop += delegate
 				{
 					Application.LoadLevel(menuLevel);
 				};
 			}, delegate
 			{
-				Fade guy = GetFadeComponent();
-				guy.eventStop += delegate
+				Fade fade = GetFadeComponent();
+				fade.eventStop += delegate
 				{
 					Application.LoadLevel(Application.loadedLevelName);
 				};
@@ -376,44 +374,42 @@ public class GuyHit : MonoBehaviour
 		MuteMusic(true);
 		// Every GameObject receives the message, and objects without a handler are skipped
 		// silently.
-		GameObject[] array = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		GameObject[] array2 = array;
-		foreach (GameObject gameObject in array2)
+		GameObject[] objects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		foreach (GameObject obj in objects)
 		{
-			gameObject.SendMessage("PauseGame", SendMessageOptions.DontRequireReceiver);
+			obj.SendMessage("PauseGame", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	private void UnPauseGameObjects()
 	{
 		MuteMusic(false);
-		GameObject[] array = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		GameObject[] array2 = array;
-		foreach (GameObject gameObject in array2)
+		GameObject[] objects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		foreach (GameObject obj in objects)
 		{
-			gameObject.SendMessage("UnPauseGame", SendMessageOptions.DontRequireReceiver);
+			obj.SendMessage("UnPauseGame", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	private void MuteMusic(bool v)
 	{
-		GameObject gameObject = GameObject.FindWithTag("MainCamera");
-		gameObject.GetComponent<Camerra>().MusicMute(v);
+		GameObject mainCamera = GameObject.FindWithTag("MainCamera");
+		mainCamera.GetComponent<Camerra>().MusicMute(v);
 	}
 
 	private void ShowFaillWindow()
 	{
 		GameObject.FindWithTag(Tags.guiFailed).GetComponent<InfoWindow>().Show(delegate
 		{
-			Fade guy2 = GetFadeComponent();
-			guy2.eventStop += delegate
+			Fade fade = GetFadeComponent();
+			fade.eventStop += delegate
 			{
 				Application.LoadLevel(Application.loadedLevel);
 			};
 		}, delegate
 		{
-			Fade guy = GetFadeComponent();
-			guy.eventStop += delegate
+			Fade fade = GetFadeComponent();
+			fade.eventStop += delegate
 			{
 				Application.LoadLevel(menuLevel);
 			};
@@ -427,15 +423,15 @@ public class GuyHit : MonoBehaviour
 	{
 		GameObject.FindWithTag(Tags.guiContinue).GetComponent<InfoWindow>().Show(delegate
 		{
-			Fade guy2 = GetFadeComponent();
-			guy2.eventStop += delegate
+			Fade fade = GetFadeComponent();
+			fade.eventStop += delegate
 			{
 				Application.LoadLevel(nextLevelName);
 			};
 		}, delegate
 		{
-			Fade guy = GetFadeComponent();
-			guy.eventStop += delegate
+			Fade fade = GetFadeComponent();
+			fade.eventStop += delegate
 			{
 				Application.LoadLevel(menuLevel);
 			};
@@ -455,8 +451,8 @@ public class GuyHit : MonoBehaviour
 	/// </summary>
 	private Fade GetFadeComponent()
 	{
-		GameObject gameObject = new GameObject("fadeOut");
-		Fade fade = (Fade)gameObject.AddComponent(typeof(Fade));
+		GameObject fadeObject = new GameObject("fadeOut");
+		Fade fade = (Fade)fadeObject.AddComponent(typeof(Fade));
 		fade.fadeDirection = Fade.FadeDirection.fadeOut;
 		fade.transform.position = Vector3.left * 20f;
 		fade.color = Resources.Load(InfoWindow.resourceTextureColor) as Texture2D;
@@ -470,58 +466,58 @@ public class GuyHit : MonoBehaviour
 	{
 		// Moving parts are told to go silent before DisconnectAll detaches the guy from them.
 		SilencePleaseForAllParents();
-		GameObject gameObject = GameObject.FindWithTag(Tags.climbTop);
-		if (gameObject != null)
+		GameObject climbTop = GameObject.FindWithTag(Tags.climbTop);
+		if (climbTop != null)
 		{
-			gameObject.GetComponent<ClimbTop>().enabled = false;
+			climbTop.GetComponent<ClimbTop>().enabled = false;
 		}
-		GameObject gameObject2 = GameObject.FindWithTag("MainCamera");
-		if (gameObject2 != null)
+		GameObject mainCamera = GameObject.FindWithTag("MainCamera");
+		if (mainCamera != null)
 		{
-			gameObject2.GetComponent<Camerra>().enabled = false;
+			mainCamera.GetComponent<Camerra>().enabled = false;
 		}
-		GameObject gameObject3 = GameObject.FindWithTag(Tags.waveMove);
-		if (gameObject3 != null)
+		GameObject waveMove = GameObject.FindWithTag(Tags.waveMove);
+		if (waveMove != null)
 		{
-			gameObject3.SendMessage("StopMove");
+			waveMove.SendMessage("StopMove");
 		}
 		SendMessage("DisconnectAll");
-		base.rigidbody.useGravity = false;
-		base.rigidbody.velocity = Vector3.zero;
-		base.rigidbody.Sleep();
+		rigidbody.useGravity = false;
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.Sleep();
 		// The guy is stopped, shifted 100 units left and deactivated, so physics and triggers stop
 		// reacting to it.
-		base.transform.Translate(-100f, 0f, 0f);
-		base.gameObject.active = false;
+		transform.Translate(-100f, 0f, 0f);
+		gameObject.active = false;
 		HideGuy();
 	}
 
 	private void SilencePleaseForAllParents()
 	{
-		MonoBehaviour[] array = UnityEngine.Object.FindObjectsOfType(typeof(GlueWall)) as MonoBehaviour[];
-		MonoBehaviour[] array2 = UnityEngine.Object.FindObjectsOfType(typeof(SlideWall)) as MonoBehaviour[];
-		MonoBehaviour[] array3 = UnityEngine.Object.FindObjectsOfType(typeof(RotateBox)) as MonoBehaviour[];
-		MonoBehaviour[] array4 = UnityEngine.Object.FindObjectsOfType(typeof(Spiral)) as MonoBehaviour[];
-		MonoBehaviour[] array5 = UnityEngine.Object.FindObjectsOfType(typeof(Track)) as MonoBehaviour[];
-		foreach (MonoBehaviour monoBehaviour in array)
+		MonoBehaviour[] glueWalls = FindObjectsOfType(typeof(GlueWall)) as MonoBehaviour[];
+		MonoBehaviour[] slideWalls = FindObjectsOfType(typeof(SlideWall)) as MonoBehaviour[];
+		MonoBehaviour[] rotateBoxes = FindObjectsOfType(typeof(RotateBox)) as MonoBehaviour[];
+		MonoBehaviour[] spirals = FindObjectsOfType(typeof(Spiral)) as MonoBehaviour[];
+		MonoBehaviour[] tracks = FindObjectsOfType(typeof(Track)) as MonoBehaviour[];
+		foreach (MonoBehaviour glueWall in glueWalls)
 		{
-			monoBehaviour.SendMessage("SilencePlease");
+			glueWall.SendMessage("SilencePlease");
 		}
-		foreach (MonoBehaviour monoBehaviour2 in array2)
+		foreach (MonoBehaviour slideWall in slideWalls)
 		{
-			monoBehaviour2.SendMessage("SilencePlease");
+			slideWall.SendMessage("SilencePlease");
 		}
-		foreach (MonoBehaviour monoBehaviour3 in array3)
+		foreach (MonoBehaviour rotateBox in rotateBoxes)
 		{
-			monoBehaviour3.SendMessage("SilencePlease");
+			rotateBox.SendMessage("SilencePlease");
 		}
-		foreach (MonoBehaviour monoBehaviour4 in array4)
+		foreach (MonoBehaviour spiral in spirals)
 		{
-			monoBehaviour4.SendMessage("SilencePlease");
+			spiral.SendMessage("SilencePlease");
 		}
-		foreach (MonoBehaviour monoBehaviour5 in array5)
+		foreach (MonoBehaviour track in tracks)
 		{
-			monoBehaviour5.SendMessage("SilencePlease");
+			track.SendMessage("SilencePlease");
 		}
 	}
 
@@ -529,16 +525,16 @@ public class GuyHit : MonoBehaviour
 	{
 		// Each screw is worth 5 points, plus the whole part of the last climb height. For example,
 		// 4 screws and a climb of 37.8 give 20 + 37 = 57.
-		int num = PlayerPrefs.GetInt("screw_count", 0) * 5;
-		int num2 = Mathf.FloorToInt(PlayerPrefs.GetFloat(ClimbTop.PREF_LAST_CLIMB, 0f));
-		int num3 = num + num2;
-		int @int = PlayerPrefs.GetInt(PREF_POINTS_BEST, 0);
+		int screwPoints = PlayerPrefs.GetInt("screw_count", 0) * 5;
+		int climbPoints = Mathf.FloorToInt(PlayerPrefs.GetFloat(ClimbTop.PREF_LAST_CLIMB, 0f));
+		int points = screwPoints + climbPoints;
+		int bestPoints = PlayerPrefs.GetInt(PREF_POINTS_BEST, 0);
 		// The last score is always written. The best score is written only when the new score is
 		// strictly higher.
-		PlayerPrefs.SetInt(PREF_POINTS_LAST, num3);
-		if (@int < num3)
+		PlayerPrefs.SetInt(PREF_POINTS_LAST, points);
+		if (bestPoints < points)
 		{
-			PlayerPrefs.SetInt(PREF_POINTS_BEST, num3);
+			PlayerPrefs.SetInt(PREF_POINTS_BEST, points);
 		}
 	}
 }

@@ -39,12 +39,12 @@ public class GuyJumper : MonoBehaviour
 	public void Jump()
 	{
 		mFallPlaying = false;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	public void StopMe()
 	{
-		base.enabled = false;
+		enabled = false;
 	}
 
 	public void NoStaticMove()
@@ -56,7 +56,7 @@ public class GuyJumper : MonoBehaviour
 	{
 		// The flag is set only while no jump is running, so it affects the next jump and is
 		// cleared there.
-		if (!base.enabled)
+		if (!enabled)
 		{
 			mDontPlayJump = true;
 		}
@@ -81,13 +81,13 @@ public class GuyJumper : MonoBehaviour
 
 	public void BubleShotIn(GameObject goZone)
 	{
-		BubleBullet bubleBullet = base.gameObject.AddComponent<BubleBullet>();
+		BubleBullet bubleBullet = gameObject.AddComponent<BubleBullet>();
 		bubleBullet.Go(goZone.transform.rotation * Vector3.right, goZone);
-		base.transform.rotation = Quaternion.identity;
+		transform.rotation = Quaternion.identity;
 		SendMessage("PlayAnimation", Animations.fall);
 		SendMessage("BubleRotate", true);
-		base.transform.parent = null;
-		base.rigidbody.drag = GuyMove.drag;
+		transform.parent = null;
+		rigidbody.drag = GuyMove.drag;
 		ActiveFreeFall(true);
 		mFallPlaying = true;
 	}
@@ -95,7 +95,7 @@ public class GuyJumper : MonoBehaviour
 	public void BubleShotOut()
 	{
 		SendMessage("BubleRotate", false);
-		if (base.transform.parent == null)
+		if (transform.parent == null)
 		{
 			mBody.useGravity = true;
 			Disconnect();
@@ -129,8 +129,8 @@ public class GuyJumper : MonoBehaviour
 	private void Awake()
 	{
 		// The component starts disabled, so no jump happens until Jump is called.
-		base.enabled = false;
-		mBody = base.rigidbody;
+		enabled = false;
+		mBody = rigidbody;
 	}
 
 	private void OnEnable()
@@ -184,23 +184,23 @@ public class GuyJumper : MonoBehaviour
 	private void OnCollisionEnter(Collision c)
 	{
 		// There is no bouncing while parented to a platform or when bouncing has not been enabled.
-		if (mBounceEnvir && !(base.transform.parent != null))
+		if (mBounceEnvir && transform.parent == null)
 		{
 			string tag = c.collider.tag;
 			if (tag == Tags.glueWall)
 			{
-				GlueWall component = c.gameObject.GetComponent<GlueWall>();
+				GlueWall glue = c.gameObject.GetComponent<GlueWall>();
 				// When the contact lands on the wall's attaching side, there is no bounce and the
 				// wall handles the guy instead.
-				if (component.IsGoodSide(c.contacts[0].point, -c.contacts[0].normal))
+				if (glue.IsGoodSide(c.contacts[0].point, -c.contacts[0].normal))
 				{
 					return;
 				}
 			}
 			else if (tag == Tags.slideWall)
 			{
-				SlideWall component2 = c.gameObject.GetComponent<SlideWall>();
-				if (component2.IsGoodSide(c.contacts[0].point, -c.contacts[0].normal))
+				SlideWall slide = c.gameObject.GetComponent<SlideWall>();
+				if (slide.IsGoodSide(c.contacts[0].point, -c.contacts[0].normal))
 				{
 					return;
 				}
@@ -211,16 +211,16 @@ public class GuyJumper : MonoBehaviour
 			}
 			else if (tag == Tags.jumper)
 			{
-				Jumper component3 = c.gameObject.GetComponent<Jumper>();
-				if (component3.IsJumped(c.contacts[0], -c.contacts[0].normal))
+				Jumper jumper = c.gameObject.GetComponent<Jumper>();
+				if (jumper.IsJumped(c.contacts[0], -c.contacts[0].normal))
 				{
 					return;
 				}
 			}
 			else if (tag == Tags.track)
 			{
-				Track component4 = c.gameObject.GetComponent<Track>();
-				if (component4.isTrackZone)
+				Track track = c.gameObject.GetComponent<Track>();
+				if (track.isTrackZone)
 				{
 					return;
 				}
@@ -231,15 +231,14 @@ public class GuyJumper : MonoBehaviour
 
 	private void CheckCollisionDirection(Collision c)
 	{
-		ContactPoint[] contacts = c.contacts;
-		foreach (ContactPoint contactPoint in contacts)
+		foreach (ContactPoint contactPoint in c.contacts)
 		{
-			Vector3 from = contactPoint.point - base.transform.position;
-			Vector3 to = c.gameObject.transform.rotation * Vector3.down;
-			float num = Vector3.Angle(to, from);
+			Vector3 vContact = contactPoint.point - transform.position;
+			Vector3 vDown = c.gameObject.transform.rotation * Vector3.down;
+			float angle = Vector3.Angle(vDown, vContact);
 			// A contact within 50° of the obstacle's local down direction counts as landing on
 			// top, so nothing bounces.
-			if (num <= 50f)
+			if (angle <= 50f)
 			{
 				return;
 			}
