@@ -28,43 +28,43 @@ public class Bacground : MonoBehaviour
 		Transform t = transform;
 		Renderer rend = null;
 		Bounds b;
-		// The names are swapped: "min" collects the largest max corner and "max" the smallest min
-		// corner, so min minus max is the size of all child bounds.
-		Vector3 max = new Vector3(10000f, 10000f, 10000f);
-		Vector3 min = new Vector3(-10000f, -10000f, -10000f);
+		// max collects the largest max corner and min the smallest min corner, so max minus min is
+		// the size of all child bounds.
+		Vector3 min = new Vector3(10000f, 10000f, 10000f);
+		Vector3 max = new Vector3(-10000f, -10000f, -10000f);
 		foreach (Transform aChild in t) {
 			rend = aChild.renderer;
 			if (rend != null) {
 				b = rend.bounds;
-				if (b.max.x > min.x) {
-					min.x = b.max.x;
+				if (b.max.x > max.x) {
+					max.x = b.max.x;
 				}
-				if (b.max.y > min.y) {
-					min.y = b.max.y;
+				if (b.max.y > max.y) {
+					max.y = b.max.y;
 				}
-				if (b.max.z > min.z) {
-					min.z = b.max.z;
+				if (b.max.z > max.z) {
+					max.z = b.max.z;
 				}
 				
-				if (b.min.x < max.x) {
-					max.x = b.min.x;
+				if (b.min.x < min.x) {
+					min.x = b.min.x;
 				}
-				if (b.min.y < max.y) {
-					max.y = b.min.y;
+				if (b.min.y < min.y) {
+					min.y = b.min.y;
 				}
-				if (b.min.z < max.z) {
-					max.z = b.min.z;
+				if (b.min.z < min.z) {
+					min.z = b.min.z;
 				}
 			}
 		}
 		
 		// If no child has a renderer this stays about -20000 on each axis.
-		Vector3 ss = new Vector3(min.x - max.x, min.y - max.y, min.z - max.z);
+		Vector3 size = new Vector3(max.x - min.x, max.y - min.y, max.z - min.z);
 		
 		Color c = Color.blue; c.a = 0.3f;
 		Gizmos.color = c;
 		// The box is centred halfway between the up and down markers, not on the bounds
 		// themselves.
-		Gizmos.DrawWireCube((up.transform.position + down.transform.position) *0.5f, ss );
+		Gizmos.DrawWireCube((up.transform.position + down.transform.position) *0.5f, size );
 	}
 }

@@ -53,20 +53,19 @@ public class LineMover : MonoBehaviour
 
         if (lineMove)
         {
-            // Despite the name, the distance divided by speed is used as the velocity for line
-            // moves.
-            float moveTime = dystans / speed;
+            // The distance divided by speed is used as the velocity for line moves.
+            float lineSpeed = dystans / speed;
             if(direct == LineMover.DirectMove.vertical)
             {
-                lineMoveSpeed = new Vector3(0, moveTime, 0);
+                lineMoveSpeed = new Vector3(0, lineSpeed, 0);
             }
             else if(direct == LineMover.DirectMove.horizontal)
             {
-                lineMoveSpeed = new Vector3(moveTime, 0, 0);
+                lineMoveSpeed = new Vector3(lineSpeed, 0, 0);
             }
             else
             {
-                lineMoveSpeed = new Vector3(moveTime, moveTime, 0);
+                lineMoveSpeed = new Vector3(lineSpeed, lineSpeed, 0);
             }
             
             // Shifts the reference point half the distance along the motion, so the turnaround

@@ -56,7 +56,7 @@ public class Track : MonoBehaviour {
 		
 	}
 	
-	private Vector3 mDSpeed;
+	private Vector3 mLastPosition;
 	
 	private void TakeAudio(){
 		if(audioIn == null){audioIn = Resources.Load("glue") as AudioClip;}
@@ -70,7 +70,7 @@ public class Track : MonoBehaviour {
 		Vector3 tPos = transform.position;
 		// Velocity comes from the position at the last fixed step, damped by 0.97. Moving 0.02
 		// units in a 0.02 s step gives 1 × 0.97 = 0.97 units per second.
-		Vector3 tSpeed = (tPos - mDSpeed) * (1f/Time.deltaTime) * 0.97f;
+		Vector3 tSpeed = (tPos - mLastPosition) * (1f/Time.deltaTime) * 0.97f;
 		
 		if(mGuy != null && mKeyDown){
 			
@@ -95,7 +95,7 @@ public class Track : MonoBehaviour {
 		}
 		
 		mKeyDown = false;
-		mDSpeed = tPos;
+		mLastPosition = tPos;
 	}
 	
 	void OnCollisionEnter(Collision c){

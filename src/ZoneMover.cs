@@ -20,7 +20,7 @@ public class ZoneMover : MonoBehaviour
 	private ZoneGroup mNext;
 	private ButtonZone mBLast;
 	private ButtonZone mBNext;
-	private Vector3 mCurrenVelocity;
+	private Vector3 mCurrentVelocity;
 	private Element mElem;
 	public int showZoneGroup
 	{
@@ -108,11 +108,11 @@ public class ZoneMover : MonoBehaviour
 					return;
 				}
 
-				Transform transform = mLast.transform;
+				Transform zone = mLast.transform;
 				// One velocity is shared by both phases, so any speed left over from the first
 				// phase carries into the second.
-				transform.position = Vector3.SmoothDamp( transform.position, mBegin.position, ref mCurrenVelocity, smooth);
-				float distance = (transform.position - mBegin.position).magnitude;
+				zone.position = Vector3.SmoothDamp( zone.position, mBegin.position, ref mCurrentVelocity, smooth);
+				float distance = (zone.position - mBegin.position).magnitude;
 				// SmoothDamp only nears the target, so a 0.1 unit threshold ends each phase.
 				if ( distance < 0.1f ) {
 					mBLast.lockButton = false;
@@ -128,9 +128,9 @@ public class ZoneMover : MonoBehaviour
 					return;
 				}
 
-				Transform transform = mNext.transform;
-				transform.position = Vector3.SmoothDamp( transform.position, mEnd.position, ref mCurrenVelocity, smooth);
-				float distance = (transform.position - mEnd.position).magnitude;
+				Transform zone = mNext.transform;
+				zone.position = Vector3.SmoothDamp( zone.position, mEnd.position, ref mCurrentVelocity, smooth);
+				float distance = (zone.position - mEnd.position).magnitude;
 				if ( distance < 0.1f ) {
 					mLast = mNext;
 					mBLast = mBNext;
