@@ -54,10 +54,9 @@ public class BubleBullet : MonoBehaviour
 			return;
 		}
 
-		Vector3 su = mDirectorMove * speedMove;
 		// Velocity is set every physics step, so gravity and hits cannot change the path while the
 		// bubble lives.
-		mGuyBody.velocity = su;
+		mGuyBody.velocity = mDirectorMove * speedMove;
 	}
 
 	void OnTriggerEnter(Collider c)

@@ -52,11 +52,10 @@ public class GiftzGUI : MonoBehaviour {
 		Rect screenReal = new Rect(giftizButton.x*ratio, giftizButton.y*ratio, giftizButton.width*ratio, giftizButton.height*ratio);
 		
 		Texture2D buttonTexture = GetGiftizButtonTexture();
-		GUIStyleState normal = styleButton.normal;
 		// Both normal and pressed backgrounds get the state texture so the button doesn't flicker
 		// when pressed.
 		styleButton.active.background = buttonTexture;
-		normal.background = buttonTexture;
+		styleButton.normal.background = buttonTexture;
 		
 		if (GUI.Button(screenReal, string.Empty, styleButton)) {
 			GiftizBinding.buttonClicked();
