@@ -48,9 +48,9 @@ public class BestTimeAtackScore : MonoBehaviour
 			// i jezeli jest najlepszy
 			if ( stars.Length > 1) {
 				// int.Parse throws if the stored score is not numeric.
-				int bloone = int.Parse(stars[1]);
-				int gumi = int.Parse(stars[0]);
-				if (bloone != gumi) {
+				int collected = int.Parse(stars[1]);
+				int total = int.Parse(stars[0]);
+				if (collected != total) {
 					break;
 				}
 			}

@@ -8,16 +8,16 @@ public class BungleArea : MonoBehaviour
 	/// <summary>
 	/// Queue of prefab indices that NextInstance takes from the front.
 	/// </summary>
-	private LinkedList<int> instantialeList = new LinkedList<int>();
+	private LinkedList<int> instantiateList = new LinkedList<int>();
 	
 	public GameObject NextInstance{
 		get{
 			// Returns null once every queued index is used; the list is filled only in Awake.
-			if (instantialeList.Count == 0 ) {
+			if (instantiateList.Count == 0 ) {
 				return null;
 			}
-			int index = instantialeList.First.Value;
-			instantialeList.RemoveFirst();
+			int index = instantiateList.First.Value;
+			instantiateList.RemoveFirst();
 			GameObject go = Instantiate(bungles[index]) as GameObject;
 			// Copies of prefabs turned off by TurnOffAllBungles must be reactivated and their
 			// scripts re-enabled.
@@ -38,26 +38,26 @@ public class BungleArea : MonoBehaviour
 			return;
 		}
 		for (int i = 0; i < bungles.Length; ++i) {
-			GenerateBangleIndex();
+			GenerateBungleIndex();
 		}
 	}
 
 
-	private void GenerateBangleIndex()
+	private void GenerateBungleIndex()
 	{
 		int index = -1; int count = 0;
 		do {
 			// After 100 failed tries the last random index is added even if already queued, so
 			// duplicates are possible.
 			if (count ++ >= 100) {
-				instantialeList.AddLast(index);
+				instantiateList.AddLast(index);
 				return;
 			}
 			index = Random.Range(0, bungles.Length);
 		}
-		while (instantialeList.Contains(index));
+		while (instantiateList.Contains(index));
 
-		instantialeList.AddLast(index);
+		instantiateList.AddLast(index);
 	}
 	
 	public void OnDrawGizmos()

@@ -19,9 +19,9 @@ public class BungleKiller : MonoBehaviour
 		// Once the upper locker of the lowest piece falls below this marker, that piece is
 		// destroyed and the one joined above it becomes current.
 		if (locker.transform.position.y < transform.position.y) {
-			Bungle bubgle = locker.LocerConnect.bungle;
+			Bungle bungle = locker.LockerConnect.bungle;
 			Destroy(currentToDell.gameObject);
-			currentToDell = bubgle;
+			currentToDell = bungle;
 		}
 	}
 }

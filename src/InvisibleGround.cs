@@ -43,14 +43,14 @@ public class InvisibleGround : MonoBehaviour
         }
 
         Vector3 vel = mGuy.rigidbody.velocity;
-        float guyHeigh = mGuyTransform.position.y;
-        float sensorHeigh = transform.position.y;
+        float guyHeight = mGuyTransform.position.y;
+        float sensorHeight = transform.position.y;
 
-        if (guyHeigh - mGuyZone >= sensorHeigh + mGroundZone && collider.isTrigger)
+        if (guyHeight - mGuyZone >= sensorHeight + mGroundZone && collider.isTrigger)
         {
             collider.isTrigger = false;
         }
-        else if(guyHeigh + mGuyZone < sensorHeigh - mGroundZone && !collider.isTrigger && Mathf.Abs(vel.y) > Mathf.Abs(vel.x))
+        else if(guyHeight + mGuyZone < sensorHeight - mGroundZone && !collider.isTrigger && Mathf.Abs(vel.y) > Mathf.Abs(vel.x))
         {
             collider.isTrigger = true;
         }

@@ -10,7 +10,7 @@ public class LevelPath : MonoBehaviour
     public Locker currentLocker;
 
     private GameObject border;
-    private BungleArea currenArea;
+    private BungleArea currentArea;
 	private int indexOfBungleArea;
 
     public void OnDrawGizmos()
@@ -41,7 +41,7 @@ public class LevelPath : MonoBehaviour
     {
 		border = transform.FindChild("Border").gameObject;
 
-        currenArea = areas[indexOfBungleArea];
+        currentArea = areas[indexOfBungleArea];
 
         TurnOffAllBungles();
 	}
@@ -55,11 +55,11 @@ public class LevelPath : MonoBehaviour
             if (targetLocker.IsConnected)
             {
                 // An already linked segment is reused instead of a new one.
-                currentLocker = targetLocker.LocerConnect.bungle.LockerUp;
+                currentLocker = targetLocker.LockerConnect.bungle.LockerUp;
             }
             else
             {
-                GameObject instance = currenArea.NextInstance;
+                GameObject instance = currentArea.NextInstance;
 
 				if(instance == null)
 				{
@@ -69,11 +69,11 @@ public class LevelPath : MonoBehaviour
 					if(indexOfBungleArea >= areas.Length)
 					{
 						indexOfBungleArea = areas.Length - 1;
-                        currenArea.MakeInstantiateList();
+                        currentArea.MakeInstantiateList();
 					}
 
-					currenArea = areas[indexOfBungleArea];
-					instance = currenArea.NextInstance;
+					currentArea = areas[indexOfBungleArea];
+					instance = currentArea.NextInstance;
 				}
 
                 Bungle bungle = instance.GetComponent<Bungle>();

@@ -5,22 +5,22 @@ public class Locker : MonoBehaviour
 	public Bungle bungle;
 	
 	// Private
-	private Locker conntected;
+	private Locker connected;
 	
 	// Public
 	public bool IsConnected
 	{
 		get
 		{
-			return conntected != null;
+			return connected != null;
 		}
 	}
 	
-	public Locker LocerConnect
+	public Locker LockerConnect
 	{
 		get
 		{
-			return this.conntected;
+			return this.connected;
 		}
 	}
 	
@@ -31,19 +31,19 @@ public class Locker : MonoBehaviour
 	public bool Connect(Locker to)
 	{
 		if(to == null) return false;
-		conntected = to;
-		to.conntected = this;
+		connected = to;
+		to.connected = this;
 		return true;
 	}
 	
 	/// <summary>
 	/// Clears the link on both ends; calling it when not connected does nothing.
 	/// </summary>
-	public void Disconnet()
+	public void Disconnect()
 	{
-		if(conntected == null) return;
-		conntected.conntected = null;
-		conntected = null;
+		if(connected == null) return;
+		connected.connected = null;
+		connected = null;
 	}
 	
 	// Debug

@@ -124,8 +124,8 @@ public class RotateBox : MonoBehaviour
 				break;
 				
 			case State.rotation:
-				float rrr = rotateSpeed*Time.deltaTime;
-				rott += rrr;
+				float step = rotateSpeed*Time.deltaTime;
+				rott += step;
 				if(Mathf.Abs(rott) >= 90.0f)
 				{
 					rottCount++;
@@ -133,13 +133,13 @@ public class RotateBox : MonoBehaviour
 					state = State.stop;
 					// Rotates only the rest of the 90 degrees, e.g. rott 95 with a step of 20
 					// gives 15, so each turn stops exactly at a quarter.
-					float delta = Mathf.Abs(rrr) - (Mathf.Abs(rott)-90.0f);
+					float delta = Mathf.Abs(step) - (Mathf.Abs(rott)-90.0f);
 					float signA = rotateSpeed < 0? -1.0f : 1.0f;
 					transform.Rotate(0,0,delta*signA);
 				}
 				else
 				{
-					transform.Rotate(0,0,rrr);
+					transform.Rotate(0,0,step);
 				}
 				break;
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 [AddComponentMenu("Menu/Scene Button")]
 public class SceneButton : Button
 {
-	private static readonly string locketLabelName = "locked";
+	private static readonly string lockedLabelName = "locked";
 	private static readonly string screwLabelName = "screwTable";
 	private static readonly string txtScrewName = "scewLabel";
 	private static readonly string txtLabelName = "txt";
@@ -11,7 +11,7 @@ public class SceneButton : Button
 	public int sceneNumber = 0;
 	public string sceneNameEnlargement = string.Empty;
 
-	private Renderer mLoketLabel = null;
+	private Renderer mLockedLabel = null;
 	private Renderer mScrewLabel = null;
 	private TextMesh mTxtScrew = null;
 	private TextMesh mTxtLabel = null;
@@ -20,17 +20,17 @@ public class SceneButton : Button
 	{
 		// Lock state is read from the padlock renderer, not from the stored flag, so hiding that
 		// renderer elsewhere changes what this reports.
-		get{ return mLoketLabel.enabled; }
+		get{ return mLockedLabel.enabled; }
 		set
 		{
 			if (value) {
-				mLoketLabel.enabled = true;
+				mLockedLabel.enabled = true;
 				mScrewLabel.enabled = false;
 				mTxtScrew.renderer.enabled = false;
 				mLocked = true;
 			}
 			else {
-				mLoketLabel.enabled = false;
+				mLockedLabel.enabled = false;
 				mLocked = false;
 				// Unlocking shows the progress label only when the level has a stored count above
 				// zero.
@@ -44,8 +44,8 @@ public class SceneButton : Button
 		string s;
 		foreach ( Transform child in transform ) {
 			s = child.name;
-			if ( locketLabelName == s) {
-				mLoketLabel = child.gameObject.renderer;
+			if ( lockedLabelName == s) {
+				mLockedLabel = child.gameObject.renderer;
 			}
 			else if ( screwLabelName== s) {
 				mScrewLabel = child.gameObject.renderer;
@@ -78,8 +78,8 @@ public class SceneButton : Button
 		// The key is groupName, "_", the number, then the suffix; for example group "1_level" and
 		// number 3 give "1_level_3".
 		string fullSceneName = transform.parent.GetComponent<ZoneGroup>().groupName + "_" + sceneNumber.ToString() + sceneNameEnlargement;
-		int scewCount = WindowScew.GetScrewStatus( fullSceneName );
-		if (scewCount == 0) {
+		int screwCount = WindowScew.GetScrewStatus( fullSceneName );
+		if (screwCount == 0) {
 			return;
 		}
 

@@ -86,10 +86,10 @@ public class Screw : MonoBehaviour
 		guy = GameObject.FindWithTag(Tags.guy);
 		guyTransform = guy.transform;
 		goGuy = false;
-		GameObject d = GameObject.FindWithTag("ParticleGuyScrew");
-		if(d != null)
+		GameObject particleGuyScrew = GameObject.FindWithTag("ParticleGuyScrew");
+		if(particleGuyScrew != null)
 		{
-			mDoing = d.GetComponent<ParticleSystem>();
+			mDoing = particleGuyScrew.GetComponent<ParticleSystem>();
 		}
 	}
 
@@ -122,12 +122,12 @@ public class Screw : MonoBehaviour
 			guy.SendMessage("PlayCollect");
 			if(mDoing != null)
 			{
-				ParticleSystem dd = (ParticleSystem)Instantiate(mDoing,transform.position,Quaternion.identity);
-				if(dd != null)
+				ParticleSystem particle = (ParticleSystem)Instantiate(mDoing,transform.position,Quaternion.identity);
+				if(particle != null)
 				{
-					dd.Play();
+					particle.Play();
 					// The particle copy is destroyed after 2 seconds so copies do not pile up.
-					Destroy(dd.gameObject,2.0f);
+					Destroy(particle.gameObject,2.0f);
 				}
 			}
 			Destroy(gameObject);

@@ -137,8 +137,8 @@ public class Spiral : MonoBehaviour
 		if(!activeRotate)
 			return;
 
-		float rrr = mRotSpeed*Time.deltaTime;
-		transform.Rotate(0,0,rrr);
+		float step = mRotSpeed*Time.deltaTime;
+		transform.Rotate(0,0,step);
 	}
 	
 	void OnCollisionEnter(Collision c)

@@ -9,7 +9,7 @@ using UnityEngine;
 [RequireComponent (typeof (MeshFilter))]
 public class WaterWave : MonoBehaviour {
 	
-	Vector3[] mBaseVercs;
+	Vector3[] mBaseVertices;
 	MeshFilter mMeshFilter;
 	Mesh mMesh;
 	
@@ -31,7 +31,7 @@ public class WaterWave : MonoBehaviour {
 	void Start () {
 		mMeshFilter = GetComponent<MeshFilter>();
 		mMesh = mMeshFilter.mesh;
-		mBaseVercs = mMesh.vertices;
+		mBaseVertices = mMesh.vertices;
 		
 	}
 	
@@ -42,10 +42,10 @@ public class WaterWave : MonoBehaviour {
 		float tZOff = Time.time * speed + 1.21688f;
 		
 		int x, z;
-		int c = mBaseVercs.Length;
+		int c = mBaseVertices.Length;
 		for(int i = 0; i < c ;i++){
 			
-			tVert = mBaseVercs[i];
+			tVert = mBaseVertices[i];
 			
 			// border.x must be the number of vertices per row and border.y the number of rows.
 			// With border.x = 11, vertex 25 is row 2, column 3.
@@ -57,12 +57,12 @@ public class WaterWave : MonoBehaviour {
 
 			
 			tVert.y = Mathf.PerlinNoise(tXOff + tVert.x * wawesScale.x,  tZOff + tVert.z * wawesScale.y) * scale;
-			mBaseVercs[i] = tVert;
+			mBaseVertices[i] = tVert;
 			
 		}
 		
 		
-		mMesh.vertices = mBaseVercs;
+		mMesh.vertices = mBaseVertices;
 		mMesh.RecalculateNormals();
 		mMesh.RecalculateBounds();
 	}

@@ -16,8 +16,8 @@ public class WaveDie : MonoBehaviour {
 			c.SendMessage("Die",SendMessageOptions.DontRequireReceiver);
 			
 			GameObject[] tScrews = GameObject.FindGameObjectsWithTag(Tags.screw);
-			foreach(GameObject tTscrew in tScrews){
-				tTscrew.SendMessage("StopMove");
+			foreach(GameObject tScrew in tScrews){
+				tScrew.SendMessage("StopMove");
 			}
 				
 		}
