@@ -30,7 +30,7 @@ public class ClimbTests : SceneTest
 	}
 
 	[Fact]
-	public void J21_ThePathReusesALinkedSegmentThenAddsEachPrefabOfAnAreaOnceAndRepeatsTheLastArea()
+	public void ThePathReusesALinkedSegmentThenAddsEachPrefabOfAnAreaOnceAndRepeatsTheLastArea()
 	{
 		LevelPath path = null;
 		Load("climb", delegate
@@ -68,7 +68,7 @@ public class ClimbTests : SceneTest
 	}
 
 	[Fact]
-	public void J22_TheKillerDestroysTheLowestSegmentOnceItsUpperLockerDropsBelowIt()
+	public void TheKillerDestroysTheLowestSegmentOnceItsUpperLockerDropsBelowIt()
 	{
 		GameObject s0 = null, s1 = null, s2 = null;
 		BungleKiller killer = null;
@@ -108,7 +108,7 @@ public class ClimbTests : SceneTest
 	}
 
 	[Fact]
-	public void J23_TheBottomTileMovesOnTopAsTheUpperBorderPassesAndBackAsTheLowerOnePasses()
+	public void TheBottomTileMovesOnTopAsTheUpperBorderPassesAndBackAsTheLowerOnePasses()
 	{
 		GameObject t0 = null, t1 = null, borders = null;
 		Load("climb", delegate
@@ -137,7 +137,7 @@ public class ClimbTests : SceneTest
 	}
 
 	[Fact]
-	public void J25_ReachingHeight85CompletesTheRewardMissionOnce()
+	public void ReachingHeight85CompletesTheRewardMissionOnce()
 	{
 		GiftizBinding.missionCompleteCount = 0;
 		GameObject guy = LoadLevel();

@@ -5,7 +5,7 @@ using Xunit;
 public class LevelTests : SceneTest
 {
 	[Fact]
-	public void J1_AfterTheFadeAndThreeSecondsTheGuyGetsHisScriptsAndRuns()
+	public void AfterTheFadeAndThreeSecondsTheGuyGetsHisScriptsAndRuns()
 	{
 		GameObject guy = LoadLevel();
 		Fade fade = GameObject.FindWithTag(Tags.fade).GetComponent<Fade>();

@@ -44,7 +44,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J26_TheMainMenuDrawsItsFourButtonsScaledToTheScreen()
+	public void TheMainMenuDrawsItsFourButtonsScaledToTheScreen()
 	{
 		Screen.SetResolution(1600, 720, true);
 		Load("menu", delegate
@@ -67,7 +67,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J27_MenuButtonsFlipMusicAndSoundAndPlayLoadsAfterTheFadeUnlessLocked()
+	public void MenuButtonsFlipMusicAndSoundAndPlayLoadsAfterTheFadeUnlessLocked()
 	{
 		AudioSource music = null;
 		Fade fade = null;
@@ -136,7 +136,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J28_LevelSelectSlidesTheSavedZoneInUnlocksAndLoadsLevels()
+	public void LevelSelectSlidesTheSavedZoneInUnlocksAndLoadsLevels()
 	{
 		PlayerPrefs.SetInt(ZoneMover.lastZoneSelected, 1);
 		PlayerPrefs.SetInt(ZoneGroup.buttonUnlocked + "1_level", 2);
@@ -194,7 +194,7 @@ public class MenuTests : SceneTest
 	[InlineData(24, 0f, "-- --")]
 	[InlineData(24, 125.7f, "02:06")]
 	[InlineData(24, 179.6f, "03:00")]
-	public void J29_TheBestTimeShowsOnlyOnceAll24LevelsArePerfect(int perfect, float best, string text)
+	public void TheBestTimeShowsOnlyOnceAll24LevelsArePerfect(int perfect, float best, string text)
 	{
 		for (int i = 0; i < 24; i++)
 			PlayerPrefs.SetString((i / 8 + 1) + "_level_" + (i % 8 + 1) + (i == 0 ? "_game" : ""), i < perfect ? "3-3" : "3-2");
@@ -229,7 +229,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void J30_AnAdComesOnTheFirstLaunchAndEveryFourthAndTheRewardButtonShowsItsState()
+	public void AnAdComesOnTheFirstLaunchAndEveryFourthAndTheRewardButtonShowsItsState()
 	{
 		AdBuddizBinding.showAdCount = 0;
 		GiftizBinding.buttonClickedCount = 0;

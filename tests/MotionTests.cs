@@ -6,7 +6,7 @@ using Xunit;
 public class MotionTests : SceneTest
 {
 	[Fact]
-	public void J31_ObjectsFollowAClosedSplineInALoopAndAnOpenOneOnce()
+	public void ObjectsFollowAClosedSplineInALoopAndAnOpenOneOnce()
 	{
 		Transform loop = null, once = null;
 		Load("splines", delegate
@@ -34,7 +34,7 @@ public class MotionTests : SceneTest
 	}
 
 	[Fact]
-	public void J32_MovingPartsMoveUntilTheGamePauses()
+	public void MovingPartsMoveUntilTheGamePauses()
 	{
 		LineMover line = null;
 		PendulumTransformRot rot = null;
@@ -97,7 +97,7 @@ public class MotionTests : SceneTest
 	}
 
 	[Fact]
-	public void J33_LevelPartsDrawTheirMarkersInTheEditor()
+	public void LevelPartsDrawTheirMarkersInTheEditor()
 	{
 		Load("gizmos", delegate
 		{
@@ -144,7 +144,7 @@ public class MotionTests : SceneTest
 	}
 
 	[Fact]
-	public void J31_EaseKeepsItsEndsAndRisesAndSquadRunsFromQ1ToQ2()
+	public void EaseKeepsItsEndsAndRisesAndSquadRunsFromQ1ToQ2()
 	{
 		Assert.Equal(0.3f, QuatMath.Ease(0.3f, 0f, 1f), 4);
 		foreach (Vector2 k in new Vector2[] { new Vector2(0f, 1f), new Vector2(0.3f, 0.8f), Vector2.zero, new Vector2(0.9f, 0.4f) })
@@ -161,7 +161,7 @@ public class MotionTests : SceneTest
 	}
 
 	[Fact]
-	public void J31_AutoClosePadsTheLoopAndTheCurvePassesItsNodes()
+	public void AutoClosePadsTheLoopAndTheCurvePassesItsNodes()
 	{
 		Vector3[] p = { Vector3.zero, V(4, 0), V(4, 4), V(0, 4) };
 		List<SplineNode> n = new List<SplineNode>();
@@ -181,7 +181,7 @@ public class MotionTests : SceneTest
 	[InlineData(180f, LineMover.DirectMove.horizontal, 2f, 0f)]
 	[InlineData(-90f, LineMover.DirectMove.vertical, 0f, -2f)]
 	[InlineData(120f, LineMover.DirectMove.both, 2f, 2f)]
-	public void J32_TheSwingIsCentredOneAmplitudeAlongItsMotionFromTheStart(float speed, LineMover.DirectMove direct, float x, float y)
+	public void TheSwingIsCentredOneAmplitudeAlongItsMotionFromTheStart(float speed, LineMover.DirectMove direct, float x, float y)
 	{
 		LineMover m = null;
 		Load("swing", delegate

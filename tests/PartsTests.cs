@@ -28,7 +28,7 @@ public class PartsTests : SceneTest
 	[Theory]
 	[InlineData(false, -3.7f, 0f, "fall")]
 	[InlineData(true, -4.44f, 11.8f, "wall_jump")]
-	public void J5_TheSlideWallSlidesHimDownUntilATapOrItsEndLetsHimGo(bool tap, float vx, float vy, string clip)
+	public void TheSlideWallSlidesHimDownUntilATapOrItsEndLetsHimGo(bool tap, float vx, float vy, string clip)
 	{
 		GameObject wall = null;
 		GameObject guy = Level(delegate { wall = LevelScene.Box("Slide", new Vector3(1.8f, 4.5f, 0f), new Vector3(0.6f, 6f, 2f)); wall.AddComponent<SlideWall>(); });
@@ -49,7 +49,7 @@ public class PartsTests : SceneTest
 	}
 
 	[Fact]
-	public void J6_BubblesCatchHimAndShootHimAlongTheirRightAxis()
+	public void BubblesCatchHimAndShootHimAlongTheirRightAxis()
 	{
 		GameObject click = null, plain = null;
 		GameObject guy = Level(delegate
@@ -86,7 +86,7 @@ public class PartsTests : SceneTest
 	}
 
 	[Fact]
-	public void J7_TheSpiralCarriesHimRoundAndATapThrowsHimOutWithItsSpin()
+	public void TheSpiralCarriesHimRoundAndATapThrowsHimOutWithItsSpin()
 	{
 		GameObject spiral = null;
 		GameObject guy = Level(delegate
@@ -115,7 +115,7 @@ public class PartsTests : SceneTest
 	[Theory]
 	[InlineData(false, -8.7f, 0f)]
 	[InlineData(true, 0f, 11.8f)]
-	public void J8_TheRotateBoxHoldsHimTurnsByQuarterTurnsAndATapThrowsHim(bool afterTurn, float vx, float vy)
+	public void TheRotateBoxHoldsHimTurnsByQuarterTurnsAndATapThrowsHim(bool afterTurn, float vx, float vy)
 	{
 		GameObject box = null;
 		GameObject guy = Level(delegate
@@ -149,7 +149,7 @@ public class PartsTests : SceneTest
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void J9_HeRidesTheTrackInsideItsZoneAndAMovingPlatformCarriesHim(bool tap)
+	public void HeRidesTheTrackInsideItsZoneAndAMovingPlatformCarriesHim(bool tap)
 	{
 		GameObject plat = null, track = null;
 		GameObject guy = Level(delegate(GameObject g)
@@ -185,7 +185,7 @@ public class PartsTests : SceneTest
 	}
 
 	[Fact]
-	public void J9_TrackTightLeavesAGuyWhoJoinsWithinRayOfTheLine()
+	public void TrackTightLeavesAGuyWhoJoinsWithinRayOfTheLine()
 	{
 		GameObject track = null;
 		GameObject guy = Level(delegate
@@ -203,7 +203,7 @@ public class PartsTests : SceneTest
 	}
 
 	[Fact]
-	public void J14_TheJellyRisesAfterItsDelaySlowsHimAndKillsHim()
+	public void TheJellyRisesAfterItsDelaySlowsHimAndKillsHim()
 	{
 		GameObject jelly = null, screw = null;
 		GameObject guy = Level(delegate
@@ -245,7 +245,7 @@ public class PartsTests : SceneTest
 	}
 
 	[Fact]
-	public void J15_HePassesTheInvisibleGroundFromBelowAndStandsOnItFromAbove()
+	public void HePassesTheInvisibleGroundFromBelowAndStandsOnItFromAbove()
 	{
 		GameObject ground = null;
 		GameObject guy = Level(delegate

@@ -29,7 +29,7 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void J2_RunsTurnsAtAWallFallsPastAnEdgeAndGetsUnstuck()
+	public void RunsTurnsAtAWallFallsPastAnEdgeAndGetsUnstuck()
 	{
 		// Left of the level's left wall: a low corner under a ceiling (made first, so that it holds him
 		// down before the floor is checked), a floor, a flush piece with an edge, a lower floor.
@@ -68,7 +68,7 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void J3_AClickJumpsHimAndAFreeFallBouncesOffAClosedWall()
+	public void AClickJumpsHimAndAFreeFallBouncesOffAClosedWall()
 	{
 		Wrap(delegate { ((GlueWall)Object.FindObjectsOfType(typeof(GlueWall))[0]).direction = GlueWall.Direction.right; });
 		PlayToStart(guy);
@@ -90,7 +90,7 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void J4_HeSticksToTheGlueWallAndATapThrowsHimOff()
+	public void HeSticksToTheGlueWallAndATapThrowsHimOff()
 	{
 		Wrap(delegate { });
 		PlayToStart(guy);
@@ -112,7 +112,7 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void J10_TheJumpPadThrowsHimUpShowsHisStreakAndStopsTheJelly()
+	public void TheJumpPadThrowsHimUpShowsHisStreakAndStopsTheJelly()
 	{
 		WaweMove jelly = null;
 		Wrap(delegate
@@ -136,7 +136,7 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void J11_AnEnemyKnocksHimBackAndBlinksATimedOneSleeps()
+	public void AnEnemyKnocksHimBackAndBlinksATimedOneSleeps()
 	{
 		// A timed enemy on his way, asleep from 2 s on, and one in the arc of his knock-back.
 		Enemy sleeper = null;
@@ -164,7 +164,7 @@ public class PlayTests : SceneTest
 	}
 
 	[Fact]
-	public void J13_AScrewFliesToHimAndIsCollected()
+	public void AScrewFliesToHimAndIsCollected()
 	{
 		Wrap(delegate { });
 		PlayToStart(guy);

@@ -41,7 +41,7 @@ public class WindowTests : SceneTest
 	[Theory]
 	[InlineData("Retry", LevelScene.levelName)]
 	[InlineData("Menu", "menu_levels")]
-	public void J12_OnTheLastLifeHisBodyFliesOffAndTheFailWindowOpens(string button, string level)
+	public void OnTheLastLifeHisBodyFliesOffAndTheFailWindowOpens(string button, string level)
 	{
 		GameObject guy = LoadLevel();
 		Transform body = GameObject.FindWithTag(Tags.shotDie).transform;
@@ -61,7 +61,7 @@ public class WindowTests : SceneTest
 	[Theory]
 	[InlineData("Menu", "menu_levels")]
 	[InlineData("Restart", LevelScene.levelName)]
-	public void J16_PEscapeOrThePauseButtonPauseEverything(string button, string level)
+	public void PEscapeOrThePauseButtonPauseEverything(string button, string level)
 	{
 		GameObject guy = LoadLevel();
 		Play(4.3f);
@@ -85,7 +85,7 @@ public class WindowTests : SceneTest
 	}
 
 	[Fact]
-	public void J16_PausedOnASlideWallHeStaysOnIt()
+	public void PausedOnASlideWallHeStaysOnIt()
 	{
 		GameObject wall = null;
 		Load(LevelScene.levelName, delegate
@@ -107,7 +107,7 @@ public class WindowTests : SceneTest
 	}
 
 	[Fact]
-	public void J16_NoPauseBefore4_2Seconds()
+	public void NoPauseBefore4_2Seconds()
 	{
 		LoadLevel();
 		Play(4f);
@@ -120,7 +120,7 @@ public class WindowTests : SceneTest
 	[Theory]
 	[InlineData(100f, false)]
 	[InlineData(5f, true)]
-	public void J17_AtTheExitScrewsAreSavedTheBestTimeKeptAndNextLoads(float stored, bool kept)
+	public void AtTheExitScrewsAreSavedTheBestTimeKeptAndNextLoads(float stored, bool kept)
 	{
 		PlayerPrefs.SetFloat(TimeAtack.BEST_TIME_PREFF_KEY, stored);
 		Load(LevelScene.levelName, delegate
@@ -145,7 +145,7 @@ public class WindowTests : SceneTest
 	}
 
 	[Fact]
-	public void J18_TheHudIsDrawnAtTheLayoutScaledToTheScreen()
+	public void TheHudIsDrawnAtTheLayoutScaledToTheScreen()
 	{
 		Screen.SetResolution(1600, 960, true);
 		GameObject guy = LoadLevel();
@@ -163,7 +163,7 @@ public class WindowTests : SceneTest
 	[Theory]
 	[InlineData(-1, true)]
 	[InlineData(0, false)]
-	public void J19_TheCameraFollowsHisHeightAndTheMusicObeysTheSetting(int music, bool plays)
+	public void TheCameraFollowsHisHeightAndTheMusicObeysTheSetting(int music, bool plays)
 	{
 		if (music >= 0)
 			PlayerPrefs.SetInt(ButtonMusic.PREF_MUSIC, music);
@@ -180,7 +180,7 @@ public class WindowTests : SceneTest
 	[Theory]
 	[InlineData(1)]
 	[InlineData(0)]
-	public void J20_WithTheSoundOffTheWallTheEnemyAndTheGuyPlayNothing(int sound)
+	public void WithTheSoundOffTheWallTheEnemyAndTheGuyPlayNothing(int sound)
 	{
 		PlayerPrefs.SetInt(ButtonSound.PREF_SOUND, sound);
 		AudioSource delayed = null;
@@ -224,7 +224,7 @@ public class WindowTests : SceneTest
 	[Theory]
 	[InlineData(100)]
 	[InlineData(1)]
-	public void J24_TheRunsTopAndPointsAreShownSavedAndKeptWhenBest(int stored)
+	public void TheRunsTopAndPointsAreShownSavedAndKeptWhenBest(int stored)
 	{
 		PlayerPrefs.SetFloat(ClimbTop.PREF_BEST_CLIMB, stored);
 		PlayerPrefs.SetInt(GuyHit.PREF_POINTS_BEST, stored);
@@ -267,7 +267,7 @@ public class WindowTests : SceneTest
 	}
 
 	[Fact]
-	public void Rules_WindowScewKeepsTheBestScrewStatusOfALoadedLevel()
+	public void WindowScewKeepsTheBestScrewStatusOfALoadedLevel()
 	{
 		foreach (int near in new int[] { 2, 1 })
 		{
